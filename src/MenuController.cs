@@ -74,7 +74,7 @@ public class MenuController : BaseController
         Languages.Instance.Init();
         LanguageAudio.Instance.Init();
         flagPannel.transform.localScale = Vector3.zero;
-        ManagerGoogle.Instance.ShowSmallBanner();
+        AdmobManager.Instance.ShowBanner();
         isPlayBtnPressed = false;
         ChooseLanguageButton.GetComponent<Collider2D>().enabled = false;
         ChooseLanguageButton.transform.localScale = Vector3.zero;

@@ -32,7 +32,7 @@ public class PayingController : MonoBehaviour {
 			(money.GetComponent<Collider2D>() as Collider2D).enabled = true;
 		}
 
-		ManagerGoogle.Instance.HideSmallBanner();
+		AdmobManager.Instance.HideBanner();
 
 
 		PlaygroundController.Instance.setGameState (PlaygroundController.GameStates.Paying);
@@ -60,7 +60,7 @@ public class PayingController : MonoBehaviour {
 				PlaygroundController.Instance.peppaController.animator.SetBool("isStand", true);
 			PlaygroundController.Instance.dadController.animator.SetBool("isStand", true);
 			
-			ManagerGoogle.Instance.ShowFullscreenBanner();
+			AdmobManager.Instance.ShowInterstitial();
 
 				MoneyGUI.transform.DOMoveY(MoneyGUI.transform.position.y + 3f, 0.5f, false).SetEase(Ease.OutBack).OnComplete(()=>{
 						if(LanguageAudio.Instance.GetSoundByName("Please pay the money") != null)

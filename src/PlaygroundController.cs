@@ -1251,7 +1251,7 @@ public class PlaygroundController : BaseController
 				ShoppingGame.SetActive(true);
 				PayingGame.SetActive(false);
 				finalGui.GetComponent<Alignment>().SetAlignment();
-				ManagerGoogle.Instance.ShowSmallBanner();
+				AdmobManager.Instance.ShowBanner();
 				Callback backgroundAppears = () =>
 				{
 					GameManager.Instance.fadeScreen.SetActive(false);
@@ -1457,8 +1457,8 @@ public class PlaygroundController : BaseController
 			cashierController.animator.SetBool("GameOver",false);
 			cashierController.animator.enabled = true;
 
-			ManagerGoogle.Instance.LoadInterstitialAd();
-			ManagerGoogle.Instance.ShowSmallBanner();
+			AdmobManager.Instance.LoadInterstitial();
+			AdmobManager.Instance.ShowBanner();
 		}
 
 		public override void Release()
