@@ -62,7 +62,7 @@ public class CharactersAnimatorController : MonoBehaviour
 
 	public void randomObligatoryAction() {
 		backToIdle ();
-		animator.SetBool ("isJupming", false);
+		animator.SetBool ("isJumping", false);
 		switch (characterType)
 		{
 		case Character.Dad:

@@ -125,7 +125,7 @@ public class TrolleyController : InputBase
                         temp.transform.DOMoveX(-5, 0.5f);
                         temp.transform.DOMoveY(10, 0.5f).OnComplete(() =>
                         {
-                            Destroy(temp);
+                            Destroy(temp.gameObject);
                         });
                         goodsInTrolley.RemoveAt(0);
                         return _placeHolder;
