@@ -32,11 +32,12 @@ public class AdmobAd
 
     static void Say(string line) { Host.Log("[admob] " + line); }
 
-    bool Fails()
+    // Answers a load on the next frame: received, or failed when a test has asked for it.
+    void AnswerLoad(Action received, Action failed)
     {
         bool fail = failNextLoad;
         failNextLoad = false;
-        return fail;
+        Host.Post(fail ? failed : received);
     }
 
     public void Init(string bannerId, string interstitialId) { Say("Init " + bannerId + " " + interstitialId); }
@@ -62,15 +63,11 @@ public class AdmobAd
 
     void AnswerBannerLoad()
     {
-        bool fail = Fails();
-        Host.Post(() =>
+        AnswerLoad(() =>
         {
-            bannerLoaded = !fail;
-            if (fail)
-                AdmobAdAgent.OnFailedToReceiveAd?.Invoke("no fill");
-            else
-                AdmobAdAgent.OnReceiveAd?.Invoke();
-        });
+            bannerLoaded = true;
+            AdmobAdAgent.OnReceiveAd?.Invoke();
+        }, () => AdmobAdAgent.OnFailedToReceiveAd?.Invoke("no fill"));
     }
 
     public void ShowBannerAd()
@@ -105,14 +102,7 @@ public class AdmobAd
     public void LoadInterstitialAd(bool hidden)
     {
         Say("LoadInterstitialAd");
-        bool fail = Fails();
-        Host.Post(() =>
-        {
-            if (fail)
-                AdmobAdAgent.OnFailedToReceiveAdInterstitial?.Invoke("no fill");
-            else
-                AdmobAdAgent.OnReceiveAdInterstitial?.Invoke();
-        });
+        AnswerLoad(() => AdmobAdAgent.OnReceiveAdInterstitial?.Invoke(), () => AdmobAdAgent.OnFailedToReceiveAdInterstitial?.Invoke("no fill"));
     }
 
     public void ShowInterstitialAd()

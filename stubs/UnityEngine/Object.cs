@@ -254,7 +254,6 @@ namespace UnityEngine
         }
 
         public int childCount { get { return children.Count; } }
-        public Transform GetChild(int index) { return children[index]; }
         public void Rotate(Vector3 eulers) { localEulerAngles += eulers; }
         public void Rotate(float x, float y, float z) { Rotate(new Vector3(x, y, z)); }
         public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
