@@ -74,7 +74,6 @@ namespace UnityEngine
             if (paused == pause || quit)
                 return;
             Log(pause ? "[app] pause" : "[app] resume");
-            paused = false;
             Broadcast("OnApplicationPause", pause);
             paused = pause;
         }
