@@ -56,16 +56,18 @@ public static class Program
         switch (words[0])
         {
             case "tap":
-                if (words.Length == 1)
-                    return Touch(new Vector2(Screen.width / 2f, Screen.height / 2f), null);
-                GameObject target = Find(string.Join(" ", words.Skip(1)));
-                return target == null ? "no " + string.Join(" ", words.Skip(1)) + " on screen to tap" : Touch(Point(target), null);
+                GameObject target = words.Length == 1 ? null : Find(string.Join(" ", words.Skip(1)));
+                if (words.Length > 1 && target == null)
+                    return "no " + string.Join(" ", words.Skip(1)) + " on screen to tap";
+                Touch(target == null ? new Vector2(Screen.width / 2f, Screen.height / 2f) : Point(target), null);
+                return null;
             case "drag":
                 GameObject from = words.Length == 3 ? Find(words[1]) : null;
                 GameObject to = words.Length == 3 ? Host.Objects.FirstOrDefault(o => o.name == words[2] && OnScreen(o)) : null;
                 if (from == null || to == null)
                     return words.Length != 3 ? Help : "no " + (from == null ? words[1] : words[2]) + " on screen to drag";
-                return Touch(Point(from), Point(to));
+                Touch(Point(from), Point(to));
+                return null;
             case "wait":
                 float seconds;
                 if (words.Length != 2 || !float.TryParse(words[1], NumberStyles.Float, CultureInfo.InvariantCulture, out seconds))
@@ -139,7 +141,7 @@ public static class Program
     }
 
     // A touch down at the first point, moved to the second if there is one, and lifted.
-    static string Touch(Vector2 down, Vector2? up)
+    static void Touch(Vector2 down, Vector2? up)
     {
         Host.TouchScreen(TouchPhase.Began, down);
         Vector2 end = up ?? down;
@@ -149,6 +151,5 @@ public static class Program
         while (Host.pendingTouches > 0 && !Host.quit && !Host.paused)
             Host.Frame();
         Host.Frame();
-        return null;
     }
 }

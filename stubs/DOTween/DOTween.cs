@@ -87,32 +87,40 @@ namespace DG.Tweening
     {
         public static Tweener DOMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
-            return To(target, duration, () => target.position, v => target.position = v, endValue, Vector3.one);
+            return Move(target, false, duration, endValue, Vector3.one);
         }
 
         public static Tweener DOMoveX(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return To(target, duration, () => target.position, v => target.position = v, new Vector3(endValue, 0, 0), new Vector3(1, 0, 0));
+            return Move(target, false, duration, new Vector3(endValue, 0, 0), new Vector3(1, 0, 0));
         }
 
         public static Tweener DOMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return To(target, duration, () => target.position, v => target.position = v, new Vector3(0, endValue, 0), new Vector3(0, 1, 0));
+            return Move(target, false, duration, new Vector3(0, endValue, 0), new Vector3(0, 1, 0));
         }
 
         public static Tweener DOLocalMove(this Transform target, Vector3 endValue, float duration, bool snapping = false)
         {
-            return To(target, duration, () => target.localPosition, v => target.localPosition = v, endValue, Vector3.one);
+            return Move(target, true, duration, endValue, Vector3.one);
         }
 
         public static Tweener DOLocalMoveX(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return To(target, duration, () => target.localPosition, v => target.localPosition = v, new Vector3(endValue, 0, 0), new Vector3(1, 0, 0));
+            return Move(target, true, duration, new Vector3(endValue, 0, 0), new Vector3(1, 0, 0));
         }
 
         public static Tweener DOLocalMoveY(this Transform target, float endValue, float duration, bool snapping = false)
         {
-            return To(target, duration, () => target.localPosition, v => target.localPosition = v, new Vector3(0, endValue, 0), new Vector3(0, 1, 0));
+            return Move(target, true, duration, new Vector3(0, endValue, 0), new Vector3(0, 1, 0));
+        }
+
+        // Moves the world or the local position along the given axes.
+        static Tweener Move(Transform target, bool local, float duration, Vector3 end, Vector3 axes)
+        {
+            if (local)
+                return To(target, duration, () => target.localPosition, v => target.localPosition = v, end, axes);
+            return To(target, duration, () => target.position, v => target.position = v, end, axes);
         }
 
         public static Tweener DOScale(this Transform target, Vector3 endValue, float duration)
