@@ -223,6 +223,26 @@ public class RoundTests : GameTest
     }
 
     [Fact]
+    public void AGoodDestroyedInTheTrolleyDoesNotStopTheCheckout()
+    {
+        // Dad takes the good that the full trolley pops out, and the pop-out destroys it in the trolley's list.
+        ToMenu(7);
+        foreach (string line in "tap playButton|wait 3|tap|wait 1|tap speedUpButton|tap speedUpButton|tap speedDownButton|tap Cake|wait 0.5|tap Spade|wait 2.5|tap Cheese|wait 4.5|tap Lemonade|wait 3|tap Cabbage".Split('|'))
+            Do(line);
+        bool destroyedInTrolley = false;
+        for (int i = 0; i < 3000 && Play.gameState == PlaygroundController.GameStates.Playing; i++)
+        {
+            destroyedInTrolley = Trolley.goodsInTrolley.Any(good => good == null);
+            Host.Frame();
+        }
+        Assert.True(destroyedInTrolley);
+        for (int i = 0; i < 900 && Play.gameState != PlaygroundController.GameStates.Paying; i++)
+            Host.Frame();
+        Assert.Equal(PlaygroundController.GameStates.Paying, Play.gameState);
+        Assert.Equal(InTrolley().Length, Count("[sound] environmentAudioSource: checkoutBeep"));
+    }
+
+    [Fact]
     public void ExactMoneyOnThePlatePaysAndGoesBackToTheShop()
     {
         ToPaying();
