@@ -17,7 +17,7 @@ public class Alignment : MonoBehaviour
         switch (edge)
         {
             case Edge.Left:
-                position.x = camera.ViewportToWorldPoint(new Vector3(0, 0, 0)).x + distance;
+                position.x = GetScreen.left + distance;
                 break;
             case Edge.Right:
                 position.x = camera.ViewportToWorldPoint(new Vector3(1, 0, 0)).x - distance;
