@@ -113,7 +113,6 @@ public class PayingController : MonoBehaviour {
 		PlaygroundController.Instance.cashierController.animator.SetBool("GetReady", true);
 		float tweenDelay = 0.5f;
 
-		PlaygroundController.clearListGaps (TrolleyController.Instance.goodsInTrolley);
 		if (TrolleyController.Instance.goodsInTrolley.Count == 0) {
 			PlaygroundController.Instance.setGameState (PlaygroundController.GameStates.ShowingResult);
 			PlaygroundController.Instance.initResult ();

@@ -317,7 +317,7 @@ public class PlaygroundController : BaseController
 	{
 		if(dadTaskList.Count > 0)
 		{
-			if(dadTaskList[0]!=null)
+			if(dadTaskList[0]!=null && allGoodsList.Contains(dadTaskList[0]))
 			{
 				if(Mathf.Abs(dadTaskList[0].transform.position.x - dadTranasform.position.x) < 3.0f)
 				{
@@ -342,7 +342,7 @@ public class PlaygroundController : BaseController
 	{
 		if(georgeTaskList.Count > 0)
 		{
-			if(georgeTaskList[0]!=null)
+			if(georgeTaskList[0]!=null && allGoodsList.Contains(georgeTaskList[0]))
 			{
 				if(Mathf.Abs(georgeTaskList[0].transform.position.x - georgeTranasform.position.x) < 0.5f)
 				{

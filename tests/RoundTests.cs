@@ -223,23 +223,20 @@ public class RoundTests : GameTest
     }
 
     [Fact]
-    public void AGoodDestroyedInTheTrolleyDoesNotStopTheCheckout()
+    public void DadPassesAGoodThePlayerTookAndTheFullTrolleyTakesTheNext()
     {
-        // Dad takes the good that the full trolley pops out, and the pop-out destroys it in the trolley's list.
-        ToMenu(7);
-        foreach (string line in "tap playButton|wait 3|tap|wait 1|tap speedUpButton|tap speedUpButton|tap speedDownButton|tap Cake|wait 0.5|tap Spade|wait 2.5|tap Cheese|wait 4.5|tap Lemonade|wait 3|tap Cabbage".Split('|'))
+        // The full trolley pops out Cheese, which the player took and Dad has on his list, as it flies past him.
+        ToMenu(8);
+        foreach (string line in "tap playButton|wait 3|tap|tap Flowerpot|wait 2.2|tap Potato|wait 1.5|tap Lemonade|wait 0.8|tap Carrot|wait 0.7|tap Carrot|wait 3|tap Cheese|wait 0.8|tap Juice|wait 0.7|tap Cereal|wait 3|tap Juice|wait 3|tap Teddy|wait 3.8|tap Boots|wait 3|tap Cabbage|wait 2.2|tap Bread|wait 1".Split('|'))
             Do(line);
-        bool destroyedInTrolley = false;
-        for (int i = 0; i < 3000 && Play.gameState == PlaygroundController.GameStates.Playing; i++)
+        Assert.False(Said("[exception]"));
+        Assert.Contains("Bread", InTrolley());
+        for (int i = 0; i < 3000 && Play.gameState != PlaygroundController.GameStates.Paying; i++)
         {
-            destroyedInTrolley = Trolley.goodsInTrolley.Any(good => good == null);
+            Assert.DoesNotContain(Trolley.goodsInTrolley, good => good == null);
             Host.Frame();
         }
-        Assert.True(destroyedInTrolley);
-        for (int i = 0; i < 900 && Play.gameState != PlaygroundController.GameStates.Paying; i++)
-            Host.Frame();
         Assert.Equal(PlaygroundController.GameStates.Paying, Play.gameState);
-        Assert.Equal(InTrolley().Length, Count("[sound] environmentAudioSource: checkoutBeep"));
     }
 
     [Fact]
