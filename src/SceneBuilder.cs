@@ -238,16 +238,16 @@ public static class SceneBuilder
         Align(play.pauseGUI, Alignment.Edge.Bottom, -0.5f);
         Transform pause = play.pauseGUI.transform;
         Make("pausePanel", pause, 0, -1.2f, Blank("pausePanel", 8, 3.6f), "interface", 10);
-        play.pausebutton = Button("pausebutton", pause, -8, 9.3f, ButtonController.Button.Pause, "pause", "pause_pressed").gameObject;
-        play.resumeButton = Button("resumeButton", pause, -8, 3.2f, ButtonController.Button.Resume, "resume", "resume_pressed").gameObject;
+        play.pausebutton = Button("pausebutton", pause, -8, 1.5f, ButtonController.Button.Pause, "pause", "pause_pressed").gameObject;
+        play.resumeButton = Button("resumeButton", pause, -8, 1.5f, ButtonController.Button.Resume, "resume", "resume_pressed").gameObject;
         Button("MenuButton", pause, 0, -0.5f, ButtonController.Button.Menu, "menu", "menu_pressed");
         play.soundButton = Button("soundButton", pause, -1.5f, -1.8f, ButtonController.Button.Sounds, "sounds_on", "sounds_on_pressed", "sounds_off", "sounds_off_pressed");
         play.musicButton = Button("musicButton", pause, 1.5f, -1.8f, ButtonController.Button.Music, "music_on", "music_on_pressed", "music_off", "music_off_pressed");
 
-        play.speedUpButton = Button("speedUpButton", t, 7.9f, -4.2f, ButtonController.Button.SpeedUp, "speedUp", "speedUp_pressed").gameObject;
-        Align(play.speedUpButton, Alignment.Edge.Bottom, 0.8f);
-        play.speedDownButton = Button("speedDownButton", t, 6.6f, -4.2f, ButtonController.Button.SpeedDown, "speedDown", "speedDown_pressed").gameObject;
-        Align(play.speedDownButton, Alignment.Edge.Bottom, 0.8f);
+        play.speedUpButton = Button("speedUpButton", t, 7.9f, 4.2f, ButtonController.Button.SpeedUp, "speedUp", "speedUp_pressed").gameObject;
+        Align(play.speedUpButton, Alignment.Edge.Top, 0.8f);
+        play.speedDownButton = Button("speedDownButton", t, 6.6f, 4.2f, ButtonController.Button.SpeedDown, "speedDown", "speedDown_pressed").gameObject;
+        Align(play.speedDownButton, Alignment.Edge.Top, 0.8f);
         play.GoToCheckOutbutton = Button("GoToCheckOutbutton", t, 10.9f, -1, ButtonController.Button.GoToCheckOut, "goToCheckOut", "goToCheckOut_pressed").gameObject;
         play.GoToCheckOutbutton.AddComponent<Animator>();
         Align(play.GoToCheckOutbutton, Alignment.Edge.Right, -2);

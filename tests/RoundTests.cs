@@ -223,6 +223,23 @@ public class RoundTests : GameTest
     }
 
     [Fact]
+    public void AtTheCheckoutThePauseAndSpeedButtonsAreGoneAndEachGoodIsBeepedOnce()
+    {
+        ToRound(PlaygroundController.fullTrolleyAction.PutBack);
+        TapListed(5);
+        Do("tap GoToCheckOutbutton");
+        for (int i = 0; i < 900 && Play.gameState != PlaygroundController.GameStates.CheckOutAnimatoin; i++)
+            Host.Frame();
+        Host.Run(1);
+        Assert.Equal("no pausebutton on screen to tap", Do("tap pausebutton"));
+        Assert.Equal("no speedUpButton on screen to tap", Do("tap speedUpButton"));
+        Assert.Equal("no speedDownButton on screen to tap", Do("tap speedDownButton"));
+        for (int i = 0; i < 1800 && Play.gameState != PlaygroundController.GameStates.Paying; i++)
+            Host.Frame();
+        Assert.Equal(InTrolley().Length, Count("[sound] environmentAudioSource: checkoutBeep"));
+    }
+
+    [Fact]
     public void DadPassesAGoodThePlayerTookAndTheFullTrolleyTakesTheNext()
     {
         // The full trolley pops out Cheese, which the player took and Dad has on his list, as it flies past him.
