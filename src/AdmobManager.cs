@@ -282,8 +282,8 @@ public class AdmobManager : MonoBehaviour
                 ad.LoadBannerAd(BannerAdType, bannerAdYPosition, bannerAdXPosition, true);
             }
 
-            // This is set for both platforms once a request is made, and cleared only by
-            // OnFailedToReceiveAd.
+            // This is set for both platforms once a request is made, and cleared by OnReceiveAd
+            // or OnFailedToReceiveAd.
             isBannerLoading = true;
         }
 
@@ -380,8 +380,9 @@ public class AdmobManager : MonoBehaviour
 
         // If ShowBanner was called before the ad arrived, it now goes through, because ready is
         // true. The pending flag is then cleared so later loads do not show the banner by
-        // themselves.
+        // themselves. Loading is cleared with it, so a load after DestroyBanner is sent again.
         isBannerReady = true;
+        isBannerLoading = false;
 
         if (showIfBannerReady)
         {
@@ -457,9 +458,13 @@ public class AdmobManager : MonoBehaviour
             print(this.GetType().ToString() + " - OnFailedToReceiveAdInterstitial() Fired. Error: " + error);
 
         // The reload passes on any pending show request, so a show that was waiting is still
-        // honoured when a later attempt succeeds.
+        // honoured when a later attempt succeeds. As with the banner, no reload when ads are disabled.
         isInterstitialLoading = false;
-        LoadInterstitial(showIfInterstitialReady);
+
+        if (isAdvertsDisabled == false)
+        {
+            LoadInterstitial(showIfInterstitialReady);
+        }
     }
 
     private void OnPresentScreenInterstitial()

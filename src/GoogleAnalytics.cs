@@ -132,7 +132,7 @@ public class GoogleAnalytics : MonoBehaviour
             "&tid=" + propertyID +                              // Tracking ID / Property ID.
             "&aid=" + BundleID +                                // App bundleID
             "&cid=" + WWW.EscapeURL(clientID) +                    // Anonymous Client ID.
-            "&av=" + AppVersion +                               // app version
+            "&av=" + WWW.EscapeURL(AppVersion) +                // app version
             "&ec=Session" +                                     //Event Category. Required.
             "&ea=SessionStart" +                                //Event Action. Required.
             "&sc=start" +                                       // session start
@@ -163,7 +163,7 @@ public class GoogleAnalytics : MonoBehaviour
             "&tid=" + propertyID +                              // Tracking ID / Property ID.
             "&aid=" + BundleID +                                // App bundleID
             "&cid=" + WWW.EscapeURL(clientID) +                    // Anonymous Client ID.
-            "&av=" + AppVersion +                               // app version
+            "&av=" + WWW.EscapeURL(AppVersion) +                // app version
             "&ec=Session" +                                     //Event Category. Required.
             "&ea=SessionEnd" +                                  //Event Action. Required.
             "&sc=end" +                                         // session end
@@ -196,7 +196,7 @@ public class GoogleAnalytics : MonoBehaviour
             "&tid=" + propertyID +                              // Tracking ID / Property ID.
             "&aid=" + BundleID +                                // App bundleID
             "&cid=" + WWW.EscapeURL(clientID) +                    // Anonymous Client ID.
-            "&av=" + AppVersion +                               // app version
+            "&av=" + WWW.EscapeURL(AppVersion) +                // app version
 
             "&cd=" + title +                                    // Screen name / content description.
             "&qt=2500" +
@@ -219,10 +219,11 @@ public class GoogleAnalytics : MonoBehaviour
     {
         action = WWW.EscapeURL(action);
 
-        if (category.Length > 0)
+        if (category.Length == 0)
         {
-            category = "&ec=" + WWW.EscapeURL(category);
+            category = AppName;
         }
+        category = "&ec=" + WWW.EscapeURL(category);
         if (label.Length>0)
         {
             label = "&el=" + WWW.EscapeURL(label);
@@ -237,7 +238,7 @@ public class GoogleAnalytics : MonoBehaviour
             "&tid=" + propertyID +                              // Tracking ID / Property ID.
             "&aid=" + BundleID +                                // App bundleID
             "&cid=" + WWW.EscapeURL(clientID) +                    // Anonymous Client ID.
-            "&av=" + AppVersion +                               // app version
+            "&av=" + WWW.EscapeURL(AppVersion) +                // app version
             "&ea=" + action +                                   // Event Action. Required.
             category +                                          // Event Category. Required.
             label +                                             // Event label.
@@ -264,7 +265,7 @@ public class GoogleAnalytics : MonoBehaviour
         id = WWW.EscapeURL(id);
         if (revenue >= 0f)
         {
-            r = "&tr=" + revenue;
+            r = "&tr=" + revenue.ToString(System.Globalization.CultureInfo.InvariantCulture);
         }
         if (currency.Length > 0)
         {
@@ -282,7 +283,7 @@ public class GoogleAnalytics : MonoBehaviour
             "&tid=" + propertyID +                                  // Tracking ID / Property ID.
             "&aid=" + BundleID +                                    // App bundleID
             "&cid=" + WWW.EscapeURL(clientID) +                     // Anonymous Client ID.
-            "&av=" + AppVersion +                                   // app version
+            "&av=" + WWW.EscapeURL(AppVersion) +                    // app version
             "&ti=" + id +                                           // Transaction ID. Required.
             r +                                                     // Transaction revenue.
             currency +                                              // Currency code.
@@ -300,7 +301,7 @@ public class GoogleAnalytics : MonoBehaviour
         {
             string q = string.Empty;
             item = WWW.EscapeURL(item);
-            if (quantity >= 0)
+            if (quantity > 0)
             {
                 q = "&iq=" + quantity;
             }
@@ -313,7 +314,7 @@ public class GoogleAnalytics : MonoBehaviour
                 "&tid=" + propertyID +                                  // Tracking ID / Property ID.
                 "&aid=" + BundleID +                                    // App bundleID
                 "&cid=" + WWW.EscapeURL(clientID) +                     // Anonymous Client ID.
-                "&av=" + AppVersion +                                   // app version
+                "&av=" + WWW.EscapeURL(AppVersion) +                    // app version
                 "&ti=" + id +                                           // Transaction ID. Required.
                 "&in=" + item +                                         // item name
                 q +                                                     // quantity
@@ -347,7 +348,7 @@ public class GoogleAnalytics : MonoBehaviour
             "&tid=" + propertyID +                              // Tracking ID / Property ID.
             "&aid=" + BundleID +                                // App bundleID
             "&cid=" + WWW.EscapeURL(clientID) +                 // Anonymous Client ID.
-            "&av=" + AppVersion +                               // app version
+            "&av=" + WWW.EscapeURL(AppVersion) +                // app version
             "&sn=" + network +                                  // Social network
             "&sa=" + action +                                   // Social Action (like, dislike, share)
             "&st=" + target +                                   // Social Target (a web page)

@@ -838,7 +838,7 @@ public class PlaygroundController : BaseController
 	public void hideGUI()
  	{
  		speedDownButton.transform.DOMoveY(speedDownButton.transform.position.y+2f,0.3f);
- 		speedUpButton.transform.DOMoveY(speedDownButton.transform.position.y+2f,0.3f);
+ 		speedUpButton.transform.DOMoveY(speedUpButton.transform.position.y+2f,0.3f);
 		pauseGUI.transform.DOMoveY(pauseGUI.transform.localPosition.y-2f,0.3f);
  	}
 

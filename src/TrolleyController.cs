@@ -69,17 +69,15 @@ public class TrolleyController : InputBase
             }
         }
 
+        GameObject placeHolder = item.transform.parent.gameObject;
         item.transform.parent = PlaygroundController.Instance.self.transform;
        
-        if (filledPlaceHolders.Count > 0 && filledPlaceHolders[0] != null)
+        if (filledPlaceHolders.Contains(placeHolder))
         {
-            freePlaceHolders.Add(filledPlaceHolders[0]);
+            freePlaceHolders.Add(placeHolder);
         }
 
-        if (filledPlaceHolders.Count > 0)
-        {
-            filledPlaceHolders.RemoveAt(0);
-        }
+        filledPlaceHolders.Remove(placeHolder);
        
         
 
@@ -237,15 +235,11 @@ public class TrolleyController : InputBase
 
     private void updateAnimatedList()
     {
-        for (int i = 0; i < PlaygroundController.Instance.animatedObjects.Count; i++)
+        for (int i = PlaygroundController.Instance.animatedObjects.Count - 1; i >= 0; i--)
         {
-            for (int j = 0; j < goodsInTrolley.Count; j++)
+            if (!goodsInTrolley.Contains(PlaygroundController.Instance.animatedObjects[i]))
             {
-                if (!(PlaygroundController.Instance.animatedObjects[i].Equals(goodsInTrolley[j])))
-                {
-                    PlaygroundController.Instance.animatedObjects.RemoveAt(i);
-                    break;
-                }
+                PlaygroundController.Instance.animatedObjects.RemoveAt(i);
             }
         }
     }
@@ -303,7 +297,7 @@ public class TrolleyController : InputBase
                         for (int j = 0; j <= i; j++)
                         {
                             if (j < freePlaceHolders.Count)
-                                freePlaceHolders.RemoveAt(j);
+                                freePlaceHolders.RemoveAt(0);
                         }
                     }
                 }

@@ -1,4 +1,5 @@
 using System;
+using System.Globalization;
 using System.Linq;
 using DG.Tweening;
 using UnityEngine;
@@ -105,6 +106,10 @@ public class AdsTests : GameTest
         Assert.True(Said("[admob] DestroyBannerAd"));
         Assert.Equal(1, Count("[admob] ShowBannerAd"));
         Assert.True(Ads.showIfBannerReady);
+        Ads.LoadBanner();
+        Host.Frame();
+        Assert.Equal(2, Count("[admob] LoadBannerAd"));
+        Assert.Equal(2, Count("[admob] ShowBannerAd"));
     }
 
     [Fact]
@@ -137,11 +142,14 @@ public class AdsTests : GameTest
         GoogleAnalytics.Instance.LogEvent("Play", "Menu", "First round");
         GoogleAnalytics.Instance.LogEvent("Quit");
         GoogleAnalytics.Instance.LogScreen("Menu");
+        CultureInfo culture = CultureInfo.CurrentCulture;
+        CultureInfo.CurrentCulture = new CultureInfo("de-DE");
         GoogleAnalytics.Instance.LogTransaction("T1", 2.5f, "EUR", "Store", "No ads", 1);
+        CultureInfo.CurrentCulture = culture;
         GoogleAnalytics.Instance.LogTransaction("T2");
         GoogleAnalytics.Instance.LogSocial("network", "like", "page");
         Assert.True(Said("&ea=Play&ec=Menu&el=First+round&qt="));
-        Assert.True(Said("&ea=Quit&qt="));
+        Assert.True(Said("&ea=Quit&ec=Name&qt="));
         Assert.True(Said("&t=screenview&") && Said("&cd=Name_1.0_Menu&"));
         Assert.True(Said("&ti=T1&tr=2.5&cu=EUR&ta=Store&qt="));
         Assert.True(Said("&t=item&") && Said("&ti=T1&in=No+ads&iq=1&qt="));

@@ -138,19 +138,24 @@ public class RoundTests : GameTest
         ToRound();
         TapWhenShown(Listed()[0]);
         TapWhenShown(Listed()[1]);
+        TapWhenShown(Listed()[2]);
         Do("tap trolley");
         Host.Run(1);
         Assert.True(Trolley.isUiOpened);
         Assert.All(Trolley.goodsInTrolley, good => Assert.Equal("interface", good.spriteRenderer.sortingLayerName));
-        Do("tap " + Listed()[0]);
+        var places = Trolley.goodsInTrolley.ToDictionary(good => good, good => good.transform.parent);
+        int listed = Play.taskGoodsInTrolleyCount;
+        Do("tap " + Listed()[1]);
         Host.Run(1);
-        Assert.DoesNotContain(Listed()[0], InTrolley());
-        Assert.Equal(Vector3.zero, Play.taskDashesList[0].transform.localScale);
-        Assert.Equal(1, Play.taskGoodsInTrolleyCount);
+        Assert.DoesNotContain(Listed()[1], InTrolley());
+        Assert.Equal(Vector3.zero, Play.taskDashesList[1].transform.localScale);
+        Assert.Equal(listed - 1, Play.taskGoodsInTrolleyCount);
         Do("tap CloseTrolleyButton");
         Host.Run(1);
         Assert.False(Trolley.isUiOpened);
-        Assert.All(Trolley.goodsInTrolley, good => Assert.Equal("placeholder", good.transform.parent.tag));
+        // The goods left go back to their own places and stay among the animated goods.
+        Assert.All(Trolley.goodsInTrolley, good => Assert.Same(places[good], good.transform.parent));
+        Assert.All(Trolley.goodsInTrolley, good => Assert.Contains(good, Play.animatedObjects));
         Assert.Equal(PlaygroundController.GameStates.Playing, Play.gameState);
     }
 
