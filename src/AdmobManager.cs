@@ -458,7 +458,8 @@ public class AdmobManager : MonoBehaviour
             print(this.GetType().ToString() + " - OnFailedToReceiveAdInterstitial() Fired. Error: " + error);
 
         // The reload passes on any pending show request, so a show that was waiting is still
-        // honoured when a later attempt succeeds. As with the banner, no reload when ads are disabled.
+        // honoured when a later attempt succeeds. As with the banner, there is no reload when ads
+        // are disabled.
         isInterstitialLoading = false;
 
         if (isAdvertsDisabled == false)

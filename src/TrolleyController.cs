@@ -72,12 +72,10 @@ public class TrolleyController : InputBase
         GameObject placeHolder = item.transform.parent.gameObject;
         item.transform.parent = PlaygroundController.Instance.self.transform;
        
-        if (filledPlaceHolders.Contains(placeHolder))
+        if (filledPlaceHolders.Remove(placeHolder))
         {
             freePlaceHolders.Add(placeHolder);
         }
-
-        filledPlaceHolders.Remove(placeHolder);
        
         
 
