@@ -29,7 +29,7 @@ public class PayingController : MonoBehaviour {
 	private void initPayingScene(){
 		
 		foreach (MoneyController money in allMoney) {
-			(money.GetComponent<Collider2D>() as Collider2D).enabled = true;
+			money.GetComponent<Collider2D>().enabled = true;
 		}
 
 		AdmobManager.Instance.HideBanner();
@@ -40,8 +40,8 @@ public class PayingController : MonoBehaviour {
 		payingGUIPayedMesh.text = 0.ToString();
 		payingGUIPriceMesh.text = PlaygroundController.Instance.price.ToString();
 		payingSignMesh.text = "<";
-		(TrolleyController.Instance.GetComponent<Collider2D>() as Collider2D).enabled = false;
-		(ConvayerLane.GetComponent<Animator>() as Animator).enabled = false;
+		TrolleyController.Instance.GetComponent<Collider2D>().enabled = false;
+		ConvayerLane.GetComponent<Animator>().enabled = false;
 
 		PlaygroundController.Instance.cashierController.animator.SetBool ("PlateOut", true);
 
@@ -71,9 +71,9 @@ public class PayingController : MonoBehaviour {
 				GEffects.Fade(GameManager.Instance.fadeScreen, 0.5f, 1f, 0f, 0f, null, ()=>{
 					
 					GameManager.Instance.fadeScreen.SetActive(false);
-					(PlaygroundController.Instance.cashierController.animator as Animator).enabled = true;
-					(PlaygroundController.Instance.peppaController.animator as Animator).enabled = false;
-					(PlaygroundController.Instance.dadController.animator as Animator).enabled = false;
+					PlaygroundController.Instance.cashierController.animator.enabled = true;
+					PlaygroundController.Instance.peppaController.animator.enabled = false;
+					PlaygroundController.Instance.dadController.animator.enabled = false;
 				});
 
 			});
@@ -88,25 +88,25 @@ public class PayingController : MonoBehaviour {
 		PlaygroundController.Instance.hideGoToChekOutButton ();
 		Instance.release();
 		PlaygroundController.Instance.hideGUI ();
-		(ConvayerLane as Animator).enabled = true;
+		ConvayerLane.enabled = true;
 
-		(TrolleyController.Instance.GetComponent<Collider2D>() as Collider2D).enabled = false;
+		TrolleyController.Instance.GetComponent<Collider2D>().enabled = false;
 		PlaygroundController.Instance.isCheckOutButtonAppeared = true;
 
 		foreach (GoodController good in PlaygroundController.Instance.animatedObjects) {
 			if (good != null) {
-				(good.GetComponent<Collider2D>() as Collider2D).enabled = false;
+				good.GetComponent<Collider2D>().enabled = false;
 			}
 		}
 
 		foreach (GoodController good in PlaygroundController.Instance.allGoodsList) {
 			if (good != null) {
-				(good.GetComponent<Collider2D>() as Collider2D).enabled = false;
+				good.GetComponent<Collider2D>().enabled = false;
 			}
 		}
 		PlaygroundController.Instance.dadController.stand ();
 		PlaygroundController.Instance.peppaController.stand ();
-		(PlaygroundController.Instance.playersAnimators [3].GetComponent<Animator>() as Animator).enabled = false;
+		PlaygroundController.Instance.playersAnimators [3].GetComponent<Animator>().enabled = false;
 
 		PlaygroundController.Instance.taskGUI.transform.DOMoveY (10f, 0.3f);
 
