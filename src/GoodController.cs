@@ -306,7 +306,7 @@ public class GoodController : InputBase
 		if ( isHeap)
 		{
 			//spawn new item
-			GameObject obj =  Instantiate(PlaygroundController.Instance.goodPrefab,transform.position,transform.rotation) as GameObject;
+			GameObject obj =  Instantiate(PlaygroundController.Instance.goodPrefab,transform.position,transform.rotation);
 			GoodController goodContStart = obj.GetComponent<GoodController>();
 			// Parented to the heap, so init records the heap as the copy's originPlaceHolder and
 			// moveBackOnShelve returns it there.

@@ -374,11 +374,11 @@ public class PlaygroundController : BaseController
 			GameObject newShelve;
 			if(i == 5)
 			{
-				 newShelve = Instantiate(shelves[0].gameObject,new Vector3(lastShelvePosition,shelves[0].transform.position.y,shelves[0].transform.position.z),shelves[0].transform.rotation) as GameObject;
+				 newShelve = Instantiate(shelves[0].gameObject,new Vector3(lastShelvePosition,shelves[0].transform.position.y,shelves[0].transform.position.z),shelves[0].transform.rotation);
 			}
 			else
 			{
-				 	newShelve = Instantiate(shelves[shelveIndex].gameObject,new Vector3(lastShelvePosition,shelves[0].transform.position.y,shelves[0].transform.position.z),shelves[0].transform.rotation) as GameObject;
+				 	newShelve = Instantiate(shelves[shelveIndex].gameObject,new Vector3(lastShelvePosition,shelves[0].transform.position.y,shelves[0].transform.position.z),shelves[0].transform.rotation);
 			}
 			 
 			

@@ -30,7 +30,7 @@ public class ShelveController : MonoBehaviour
     {
         foreach (GameObject item in goodsPlaceHoldersList)
         {
-            GameObject shelveGood = Instantiate(PlaygroundController.Instance.goodPrefab, transform.position, transform.rotation) as GameObject;
+            GameObject shelveGood = Instantiate(PlaygroundController.Instance.goodPrefab, transform.position, transform.rotation);
 
             var shelveGoodController = shelveGood.GetComponent<GoodController>();
 
@@ -47,7 +47,7 @@ public class ShelveController : MonoBehaviour
             }
 
             shelveGoodController.transform.localPosition = Vector3.back;
-            shelveGoodController.name = shelveGoodController.spriteRenderer.sprite.name.ToString();
+            shelveGoodController.name = shelveGoodController.spriteRenderer.sprite.name;
 
             shelveGoodController.adjustColliderSize();
             PlaygroundController.Instance.allGoodsList.Add(shelveGoodController);
