@@ -8,7 +8,7 @@ public class AdjustCollider : MonoBehaviour {
 
     public void adjustColliderSize()
     {
-        Vector2 spriteSize = (Vector2) gameObject.GetComponent<SpriteRenderer>().sprite.bounds.size;
+        Vector2 spriteSize = gameObject.GetComponent<SpriteRenderer>().sprite.bounds.size;
         gameObject.GetComponent<BoxCollider2D>().size = spriteSize;
         gameObject.GetComponent<BoxCollider2D>().offset = new Vector2(0, 0);
         

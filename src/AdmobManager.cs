@@ -98,8 +98,8 @@ public class AdmobManager : MonoBehaviour
 
     public bool isAdvertsDisabled
     {
-        get { return _isAdvertsDisabled == (int)1; }
-        private set { _isAdvertsDisabled = (bool)value ? 1 : 0; }
+        get { return _isAdvertsDisabled == 1; }
+        private set { _isAdvertsDisabled = value ? 1 : 0; }
     }
 
     private static bool _instanceFound;

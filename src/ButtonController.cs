@@ -53,11 +53,11 @@ public class ButtonController : InputBase
         // Other radio buttons keep the is_enabled value set in the inspector.
         if (radio)
         {
-            if (type == global::ButtonController.Button.Music)
+            if (type == ButtonController.Button.Music)
             {
                 SwitchRadio(AudioController.IsMusicEnabled());
             }
-            else if (type == global::ButtonController.Button.Sounds)
+            else if (type == ButtonController.Button.Sounds)
             {
                 SwitchRadio(AudioController.IsSoundsEnabled());
             }
