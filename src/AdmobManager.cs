@@ -126,7 +126,7 @@ public class AdmobManager : MonoBehaviour
         //check to see if other AdMob Managers are in the scene
         AdmobAdAgent.RetainGameObject(ref _instanceFound, gameObject);
 
-        AdmobAd ad = AdmobAd.Instance();
+        AdmobAd.Instance();
     }
 
     /// <summary>

@@ -111,9 +111,7 @@ public class GoodController : InputBase
 	{		
 		// The box takes the sprite's bounds size and a zero offset, so it sits centred on the
 		// object's origin.
-		Vector2 temp  = spriteRenderer.sprite.bounds.size;
-
-		boxCollder2d.size = temp;
+		boxCollder2d.size = spriteRenderer.sprite.bounds.size;
 		boxCollder2d.offset = Vector2.zero;
 
 	}

@@ -142,7 +142,7 @@ public class GoogleAnalytics : MonoBehaviour
 
         var postData = System.Text.Encoding.UTF8.GetBytes(data);
 
-        WWW www = new WWW(url, postData);                   // call the google API with POST method
+        new WWW(url, postData);                   // call the google API with POST method
     }
 
     public void EndSession()
@@ -173,7 +173,7 @@ public class GoogleAnalytics : MonoBehaviour
 
         var postData = System.Text.Encoding.UTF8.GetBytes(data);
 
-        WWW www = new WWW(url, postData);          // LETS DO THIS SHIT   
+        new WWW(url, postData);          // LETS DO THIS SHIT   
     }
 
     public void LogScreen(string title)
@@ -205,7 +205,7 @@ public class GoogleAnalytics : MonoBehaviour
 
         var postData = System.Text.Encoding.UTF8.GetBytes(data);
 
-        WWW www = new WWW(url, postData);          // LETS DO THIS SHIT   
+        new WWW(url, postData);          // LETS DO THIS SHIT   
     }
 
     public void LogEvent(string action, string category="", string label="")
@@ -248,7 +248,7 @@ public class GoogleAnalytics : MonoBehaviour
 
         var postData = System.Text.Encoding.UTF8.GetBytes(data);
 
-        WWW www = new WWW(url, postData);          // LETS DO THIS SHIT   
+        new WWW(url, postData);          // LETS DO THIS SHIT   
     }
 
     public void LogTransaction(string id, float revenue=-1f, string currency="", string affiliation="", string item="", int quantity=0)
@@ -294,7 +294,7 @@ public class GoogleAnalytics : MonoBehaviour
 
         var postData = System.Text.Encoding.UTF8.GetBytes(data);
 
-        WWW www = new WWW(url, postData);          // LETS DO THIS SHIT 
+        new WWW(url, postData);          // LETS DO THIS SHIT 
 
         // send the item data if there is any
         if (item.Length > 0)
@@ -323,7 +323,7 @@ public class GoogleAnalytics : MonoBehaviour
                 "&z=" + (int)(UnityEngine.Random.value * 10000000);     // cache buster
 
             postData = System.Text.Encoding.UTF8.GetBytes(data);
-            www = new WWW(url, postData);          // LETS DO THIS SHIT    
+            new WWW(url, postData);          // LETS DO THIS SHIT    
         }       
     }
 
@@ -358,6 +358,6 @@ public class GoogleAnalytics : MonoBehaviour
 
         var postData = System.Text.Encoding.UTF8.GetBytes(data);
 
-        WWW www = new WWW(url, postData);          // LETS DO THIS SHIT 
+        new WWW(url, postData);          // LETS DO THIS SHIT 
     }
 }

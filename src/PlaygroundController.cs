@@ -419,7 +419,6 @@ public class PlaygroundController : BaseController
 		bool isRandomProceed = true;
 		ShelveController shelveController;
 		int goodIndex = UnityEngine.Random.Range(0,allGoodsList.Count);
-		GameObject spreite;
 		int shelveCount = 0;
 		for(int i = 1; i < shelves.Count; i+=3)
 		{
