@@ -294,7 +294,7 @@ public class TrolleyController : InputBase
                     {
                         for (int j = 0; j <= i; j++)
                         {
-                            if (j < freePlaceHolders.Count)
+                            if (freePlaceHolders.Count > 0)
                                 freePlaceHolders.RemoveAt(0);
                         }
                     }
